@@ -37,6 +37,35 @@ namespace EasiReports
 		}
 		#endregion
 
+		#region Constructors
+		/// <summary>
+		/// A new item draws in black ink.
+		/// </summary>
+		public CControlBase() {
+			m_foreColour = Color.Black;
+		}
+
+		public CControlBase(CControlBase o) {
+			m_ptLocation = o.m_ptLocation;
+			m_size = o.m_size;
+			m_backColour = o.m_backColour;
+			m_foreColour = o.m_foreColour;
+		}
+
+		internal CControlBase(SerializationInfo info, StreamingContext context) {
+			try {
+				info.GetInt32("CControlBaseVersion");
+				m_ptLocation = (Point) info.GetValue("Location", typeof(Point));
+				m_size = (Size) info.GetValue("Size", typeof(Size));
+				m_backColour = (Color) info.GetValue("BackColour", typeof(Color));
+				m_foreColour = (Color) info.GetValue("ForeColour", typeof(Color));
+			}
+			catch (Exception e) {
+				MessageBox.Show(e.ToString());
+			}
+		}
+		#endregion
+
 		public void GetObjectData(SerializationInfo info, StreamingContext context) {
 			try {
 				info.AddValue("CControlBaseVersion", 1);
@@ -85,6 +114,36 @@ namespace EasiReports
 			set { 
 				m_iWidth = value;
 				SetLocationSize();
+			}
+		}
+		#endregion
+
+		#region Constructors
+		/// <summary>
+		/// A new line runs 96 pixels across, one pixel wide, so it can be seen and picked.
+		/// </summary>
+		public CLine() {
+			m_iWidth = 1;
+			m_ptStart = new Point(0, 8);
+			m_ptEnd = new Point(96, 8);
+			SetLocationSize();
+		}
+
+		public CLine(CLine o) : base(o) {
+			m_iWidth = o.m_iWidth;
+			m_ptStart = o.m_ptStart;
+			m_ptEnd = o.m_ptEnd;
+		}
+
+		internal CLine(SerializationInfo info, StreamingContext context) : base(info, context) {
+			try {
+				info.GetInt32("CLineVersion");
+				m_iWidth = info.GetInt32("Width");
+				m_ptStart = (Point) info.GetValue("Start", typeof(Point));
+				m_ptEnd = (Point) info.GetValue("End", typeof(Point));
+			}
+			catch (Exception e) {
+				MessageBox.Show(e.ToString());
 			}
 		}
 		#endregion
@@ -153,6 +212,10 @@ namespace EasiReports
 		public bool bVerticalText = false;
 		public Font font = new Font("Microsoft Sans Serif", 8.0f);
 
+		public CLabel() {
+			m_size = new Size(96, 16);
+		}
+
 		public CLabel(CLabel o) : base(o) {
 			sText = o.sText;
 			horizontalAlignment = o.horizontalAlignment;
@@ -210,6 +273,10 @@ namespace EasiReports
 		public bool bRightToLeft = false;
 		public bool bVerticalText = false;
 		public Font font = new Font("Microsoft Sans Serif", 8.0f);
+
+		public CData() {
+			m_size = new Size(96, 16);
+		}
 
 		public CData(CData o) : base(o){
 			sTable = o.sTable;

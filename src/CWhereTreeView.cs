@@ -2,8 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CDebug;
-using CSql;
+using static EasiReports.CSql;
 
 namespace EasiReports {
 	/// <summary>

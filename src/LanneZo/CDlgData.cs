@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace LanneZo
+namespace EasiReports
 {
 	/// <summary>
 	/// Edits one CData. Changes stay in the controls and m_font and are written back only in

@@ -2,7 +2,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace LanneZo
+namespace EasiReports
 {
 	/// <summary>
 	/// Multi-line text editor. With AcceptsReturn set and no AcceptButton, Enter adds a new line

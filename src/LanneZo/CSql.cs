@@ -3,7 +3,7 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Data;
 
-namespace LanneZo
+namespace EasiReports
 {
     /// <summary>
     /// CSql is a class that stores sql information.

@@ -1,0 +1,65 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using EasiReports;
+using Xunit;
+
+// CLicense keeps its state in statics, and the forms share one display.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts each test inside the product's own 30-day evaluation, as a new user's first run does,
+/// and drives dialogs the way a user does: shown modally, edited, then closed by a button.
+/// </summary>
+public abstract class TestHelper
+{
+	protected TestHelper()
+	{
+		new CLicense().Set("EasiReporter", "");
+	}
+
+	internal static object Field(object o, string sName)
+	{
+		return o.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+	}
+
+	internal static object Call(object o, string sMethod, params object[] args)
+	{
+		return o.GetType().GetMethod(sMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+	}
+
+	/// <summary>
+	/// Shows the dialog, lets edit change its controls, then presses the named button.
+	/// </summary>
+	internal static DialogResult Run(Form dialog, string sButton, Action edit)
+	{
+		dialog.Shown += (s, e) =>
+		{
+			if (edit != null) edit();
+			((Button)Field(dialog, sButton)).PerformClick();
+		};
+		return dialog.ShowDialog();
+	}
+
+	/// <summary>
+	/// Presses OK on the next modal dialog that the code under test opens.
+	/// </summary>
+	internal static void AcceptNextDialog()
+	{
+		Timer timer = new Timer();
+		timer.Interval = 50;
+		timer.Tick += (s, e) =>
+		{
+			foreach (Form f in Application.OpenForms)
+			{
+				if (f.Modal && f.AcceptButton != null)
+				{
+					timer.Stop();
+					((Button)f.AcceptButton).PerformClick();
+					return;
+				}
+			}
+		};
+		timer.Start();
+	}
+}
