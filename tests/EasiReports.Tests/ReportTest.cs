@@ -6,15 +6,6 @@ using Xunit;
 
 public class ReportTest : TestHelper
 {
-	private static CData Data(string sTable, string sField)
-	{
-		CData data = new CData();
-		data.sTable = sTable;
-		data.sField = sField;
-		data.SetAlias();
-		return data;
-	}
-
 	[Fact]
 	public void SqlHoldsGroupDetailWhereAndOrder()
 	{

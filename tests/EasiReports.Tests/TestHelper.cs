@@ -18,6 +18,26 @@ public abstract class TestHelper
 		new CLicense().Set("EasiReporter", "");
 	}
 
+	internal static CData Data(string sTable, string sField)
+	{
+		CData data = new CData();
+		data.sTable = sTable;
+		data.sField = sField;
+		data.SetAlias();
+		return data;
+	}
+
+	/// <summary>
+	/// A new report over a new sample database, with the metadata read from it.
+	/// </summary>
+	internal static CReport SampleReport()
+	{
+		CMetadata metadata = new CMetadata();
+		string sConnection = SampleDb.Create();
+		Assert.True(metadata.Interrogate(sConnection));
+		return new CReport(sConnection, metadata);
+	}
+
 	internal static object Field(object o, string sName)
 	{
 		return o.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
@@ -42,7 +62,7 @@ public abstract class TestHelper
 	}
 
 	/// <summary>
-	/// Presses OK on the next modal dialog that the code under test opens.
+	/// Presses OK on the next modal dialog that the code under test opens over the others.
 	/// </summary>
 	internal static void AcceptNextDialog()
 	{
@@ -50,14 +70,11 @@ public abstract class TestHelper
 		timer.Interval = 50;
 		timer.Tick += (s, e) =>
 		{
-			foreach (Form f in Application.OpenForms)
+			Form f = Application.OpenForms[Application.OpenForms.Count - 1];
+			if (f.Modal && f.AcceptButton != null)
 			{
-				if (f.Modal && f.AcceptButton != null)
-				{
-					timer.Stop();
-					((Button)f.AcceptButton).PerformClick();
-					return;
-				}
+				timer.Stop();
+				((Button)f.AcceptButton).PerformClick();
 			}
 		};
 		timer.Start();
