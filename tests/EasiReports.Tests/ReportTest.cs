@@ -6,10 +6,12 @@ using Xunit;
 
 public class ReportTest : TestHelper
 {
-	[Fact]
-	public void SqlHoldsGroupDetailWhereAndOrder()
+	/// <summary>
+	/// A report on customers grouped on country, with a detail field, an order and a where item.
+	/// </summary>
+	private static CReport GroupedReport()
 	{
-		CReport report = new CReport(null, new CMetadata());
+		CReport report = new CReport("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=x.db", new CMetadata());
 		CSectionPair group = new CSectionPair(report);
 		group.SetTableField("Customers", "Country");
 		report.InsertSectionPair(0, group);
@@ -22,15 +24,20 @@ public class ReportTest : TestHelper
 		where.rhs.oData = "O'Neill";
 		CSql.CWhereTreeNode andOr, item;
 		CSql.CWhereTreeNode.InsertRootChild(report.treeWhere.root, where, out andOr, out item);
+		return report;
+	}
 
+	[Fact]
+	public void SqlHoldsGroupDetailWhereAndOrder()
+	{
 		Assert.Equal("SELECT Customers.Country AS CustomersCountry, Customers.Name AS CustomersName FROM Customers"
-			+ " WHERE Customers.Country = 'O''Neill' ORDER BY Customers.Name DESC", report.sql);
+			+ " WHERE Customers.Country = 'O''Neill' ORDER BY Customers.Name DESC", GroupedReport().sql);
 	}
 
 	[Fact]
 	public void SavedReportLoadsWithItsLineLabelAndData()
 	{
-		CReport report = new CReport("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=x.db", new CMetadata());
+		CReport report = GroupedReport();
 		CLine line = new CLine();
 		line.SetStart(4, 5);
 		line.SetEnd(60, 20);
@@ -49,6 +56,7 @@ public class ReportTest : TestHelper
 		File.Delete(sFile);
 
 		Assert.Equal(report.sConnection, loaded.sConnection);
+		Assert.Equal(report.sql, loaded.sql);
 		CLine l = (CLine)loaded.spPage.sectionHeader.alControls[0];
 		Assert.Equal(new Point(4, 5), l.ptStart);
 		Assert.Equal(new Point(60, 20), l.ptEnd);
@@ -56,7 +64,7 @@ public class ReportTest : TestHelper
 		CLabel lb = (CLabel)loaded.spPage.sectionHeader.alControls[1];
 		Assert.Equal("Total", lb.sText);
 		Assert.Equal(Color.Red.ToArgb(), lb.foreColour.ToArgb());
-		Assert.Equal("OrdersAmount", ((CData)loaded.sectionDetail.alControls[0]).sAlias);
+		Assert.Equal("OrdersAmount", ((CData)loaded.sectionDetail.alControls[1]).sAlias);
 		Assert.Same(loaded, loaded.sectionDetail.report);
 	}
 
