@@ -38,6 +38,16 @@ public class DatabaseTest : TestHelper
 	}
 
 	[Fact]
+	public void PromptForConnectionGivesTheTextOnOkAndNullOnCancel()
+	{
+		CMetadata metadata = new CMetadata();
+		AnswerNextDialog(DialogResult.OK, f => ((TextBox)Field(f, "textBox")).Text = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=a.db");
+		Assert.Equal("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=a.db", metadata.PromptForConnection());
+		AnswerNextDialog(DialogResult.Cancel, null);
+		Assert.Null(metadata.PromptForConnection());
+	}
+
+	[Fact]
 	public void InterrogateIsFalseForADatabaseThatDoesNotExist()
 	{
 		string sFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".db");
@@ -100,7 +110,7 @@ public class DatabaseTest : TestHelper
 		CDlgReport dialog = new CDlgReport(report);
 		Run(dialog, "buttonCancel", () =>
 		{
-			AcceptNextDialog();
+			AnswerNextDialog(DialogResult.OK, null);
 			Call(dialog, "btnNewOrder_Click", null, EventArgs.Empty);
 		});
 		Assert.Empty(report.alOrder);
@@ -110,7 +120,7 @@ public class DatabaseTest : TestHelper
 		{
 			foreach (string sClick in new[] { "btnNewSection_Click", "btnNewOrder_Click", "btnNewTable_Click", "btnWhereNew_Click" })
 			{
-				AcceptNextDialog();
+				AnswerNextDialog(DialogResult.OK, null);
 				Call(dialog, sClick, null, EventArgs.Empty);
 			}
 		});

@@ -85,7 +85,7 @@ public class ReportTest : TestHelper
 		CSectionControl detail = (CSectionControl)design.Controls[2];
 		Assert.Same(report.sectionDetail, detail.section);
 
-		AcceptNextDialog();
+		AnswerNextDialog(DialogResult.OK, null);
 		Call(detail, "NewLabel");
 		CLabel label = Assert.IsType<CLabel>(report.sectionDetail.alControls[0]);
 		report.sectionDetail.grid.bShowGrid = false;

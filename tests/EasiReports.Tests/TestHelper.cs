@@ -62,19 +62,23 @@ public abstract class TestHelper
 	}
 
 	/// <summary>
-	/// Presses OK on the next modal dialog that the code under test opens over the others.
+	/// Lets edit change the next modal dialog that the code under test opens over the others,
+	/// then presses its button for the result.
 	/// </summary>
-	internal static void AcceptNextDialog()
+	internal static void AnswerNextDialog(DialogResult result, Action<Form> edit)
 	{
 		Timer timer = new Timer();
 		timer.Interval = 50;
 		timer.Tick += (s, e) =>
 		{
 			Form f = Application.OpenForms[Application.OpenForms.Count - 1];
-			if (f.Modal && f.AcceptButton != null)
+			if (!f.Modal) return;
+			timer.Stop();
+			if (edit != null) edit(f);
+			foreach (Control c in f.Controls)
 			{
-				timer.Stop();
-				((Button)f.AcceptButton).PerformClick();
+				Button button = c as Button;
+				if (button != null && button.DialogResult == result) button.PerformClick();
 			}
 		};
 		timer.Start();
