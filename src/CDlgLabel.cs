@@ -47,7 +47,7 @@ namespace EasiReports
 			comboBoxVerticalAlignment.SelectedIndex = (int)m_label.verticalAlignment;
 			checkBoxRightToLeft.Checked = m_label.bRightToLeft;
 			checkBoxVerticalText.Checked = m_label.bVerticalText;
-			SetTextBoxFont(m_font);
+			CDlgData.SetTextBoxFont(tbFont, m_font);
 			pnlBackColour.BackColor = m_label.backColour;
 			pnlForeColour.BackColor = m_label.foreColour;
 		}
@@ -292,20 +292,6 @@ namespace EasiReports
 		}
 		#endregion
 
-		/// <summary>
-		/// Shows a summary such as "Arial, Bold, 10pt", drawn in that font.
-		/// </summary>
-		private void SetTextBoxFont(Font f)
-		{
-			tbFont.Text = f.Name + ", ";
-			if (f.Bold)
-				tbFont.Text += "Bold, ";
-			if (f.Italic)
-				tbFont.Text += "Italic, ";
-			tbFont.Text += f.Size.ToString() + "pt";
-			tbFont.Font = f;
-		}
-
 		private void btnFont_Click(object sender, System.EventArgs e)
 		{
 			FontDialog fd = new FontDialog();
@@ -313,7 +299,7 @@ namespace EasiReports
 			if (fd.ShowDialog() != DialogResult.OK)
 				return;
 			m_font = fd.Font;
-			SetTextBoxFont(m_font);
+			CDlgData.SetTextBoxFont(tbFont, m_font);
 		}
 
 		private void btnBackColour_Click(object sender, System.EventArgs e)

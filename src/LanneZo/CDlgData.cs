@@ -411,22 +411,22 @@ namespace EasiReports
 				this.comboBoxVerticalAlignment.SelectedIndex = 2;
 			this.checkBoxRightToLeft.Checked = m_data.bRightToLeft;
 			this.checkBoxVerticalText.Checked = m_data.bVerticalText;
-			SetTextBoxFont(m_font);
+			SetTextBoxFont(this.tbFont, m_font);
 			this.pnlBackColour.BackColor = m_data.backColour;
 			this.pnlForeColour.BackColor = m_data.foreColour;
 		}
 		/// <summary>
 		/// Shows a summary such as "Arial, Bold, 10pt", drawn in that font.
 		/// </summary>
-		private void SetTextBoxFont(Font f)
+		internal static void SetTextBoxFont(TextBox tbFont, Font f)
 		{
-			this.tbFont.Text = f.Name + ", ";
+			tbFont.Text = f.Name + ", ";
 			if (f.Bold)
-				this.tbFont.Text += "Bold, ";
+				tbFont.Text += "Bold, ";
 			if (f.Italic)
-				this.tbFont.Text += "Italic, ";
-			this.tbFont.Text += f.Size.ToString() + "pt";
-			this.tbFont.Font = f;
+				tbFont.Text += "Italic, ";
+			tbFont.Text += f.Size.ToString() + "pt";
+			tbFont.Font = f;
 		}
 		private void cbTable_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
@@ -471,7 +471,7 @@ namespace EasiReports
 			if (fd.ShowDialog() != DialogResult.OK)
 				return;
 			m_font = fd.Font;
-			SetTextBoxFont(m_font);
+			SetTextBoxFont(this.tbFont, m_font);
 		}
 
 		private void btnBackColour_Click(object sender, System.EventArgs e)

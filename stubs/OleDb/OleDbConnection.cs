@@ -4,7 +4,6 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using System.IO;
 using Mono.Data.Sqlite;
 
 namespace System.Data.OleDb

@@ -27,10 +27,7 @@ public class PrintTest : TestHelper
 	/// </summary>
 	private CReport GroupedReport(string sRows)
 	{
-		CMetadata metadata = new CMetadata();
-		string sConnection = SampleDb.Create(sRows);
-		metadata.Interrogate(sConnection);
-		CReport report = new CReport(sConnection, metadata);
+		CReport report = SampleReport(SampleDb.Create(sRows));
 		CSectionPair group = new CSectionPair(report);
 		group.SetTableField("Customers", "Country");
 		report.InsertSectionPair(0, group);

@@ -28,14 +28,18 @@ public abstract class TestHelper
 	}
 
 	/// <summary>
-	/// A new report over a new sample database, with the metadata read from it.
+	/// A new report over the database, with the metadata read from it.
 	/// </summary>
-	internal static CReport SampleReport()
+	internal static CReport SampleReport(string sConnection)
 	{
 		CMetadata metadata = new CMetadata();
-		string sConnection = SampleDb.Create();
 		Assert.True(metadata.Interrogate(sConnection));
 		return new CReport(sConnection, metadata);
+	}
+
+	internal static CReport SampleReport()
+	{
+		return SampleReport(SampleDb.Create());
 	}
 
 	internal static object Field(object o, string sName)
