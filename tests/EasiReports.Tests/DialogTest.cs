@@ -63,4 +63,21 @@ public class DialogTest : TestHelper
 		Assert.Equal("yyyy-MM-dd", dialog.sFormat);
 		Assert.Equal("2004-12-31", ((Label)Field(dialog, "lblExample")).Text);
 	}
+
+	[Fact]
+	public void ReportDialogShowsEveryButtonOfEachTabInsideItsPage()
+	{
+		CDlgReport dialog = new CDlgReport(new CReport(null, new CMetadata()));
+		TabControl tabControl = (TabControl)Field(dialog, "tabControl");
+		Run(dialog, "buttonCancel", () =>
+		{
+			foreach (TabPage page in tabControl.TabPages)
+			{
+				tabControl.SelectedTab = page;
+				foreach (Control c in page.Controls)
+					if (c is Button)
+						Assert.True(page.ClientRectangle.Contains(c.Bounds), page.Text + ": " + c.Name + " at " + c.Bounds + " outside " + page.ClientRectangle);
+			}
+		});
+	}
 }
