@@ -205,16 +205,10 @@ namespace EasiReports
 			PageSetupDialog dialog = new PageSetupDialog();
 			dialog.PageSettings = m_report.pageSettings;
 			dialog.PrinterSettings = m_report.printerSettings;
+			dialog.EnableMetric = true;
 
 			if (dialog.ShowDialog(this) == DialogResult.OK)
 			{
-				// The dialog edits m_report.pageSettings in place. Each margin is then scaled by
-				// 2.54 and truncated, so 100 becomes 254; this runs on every OK.
-				m_report.pageSettings.Margins.Left = (int)(m_report.pageSettings.Margins.Left * 2.54);
-				m_report.pageSettings.Margins.Right = (int)(m_report.pageSettings.Margins.Right * 2.54);
-				m_report.pageSettings.Margins.Top = (int)(m_report.pageSettings.Margins.Top * 2.54);
-				m_report.pageSettings.Margins.Bottom = (int)(m_report.pageSettings.Margins.Bottom * 2.54);
-
 				m_report.SetWidth();
 				Show(m_state);
 			}

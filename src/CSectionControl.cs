@@ -249,6 +249,7 @@ namespace EasiReports
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			base.OnMouseDown (e);
+			Focus();
 			
 			// Set on any press, even off every item. While it is set, each move repaints the
 			// section.
@@ -465,7 +466,7 @@ namespace EasiReports
 			{
 				foreach (CControl c in al)
 				{
-					Clipboard.SetDataObject(c);
+					Clipboard.SetDataObject(new DataObject(c));
 
 					m_alControls.Remove(c);
 					m_section.alControls.Remove(c.controlBase);
@@ -499,7 +500,7 @@ namespace EasiReports
 			{
 				foreach (CControl c in al)
 				{
-					Clipboard.SetDataObject(c);
+					Clipboard.SetDataObject(new DataObject(c));
 				}
 
 				Invalidate();

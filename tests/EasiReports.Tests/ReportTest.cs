@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using EasiReports;
 using Xunit;
@@ -25,6 +26,101 @@ public class ReportTest : TestHelper
 		CSql.CWhereTreeNode andOr, item;
 		CSql.CWhereTreeNode.InsertRootChild(report.treeWhere.root, where, out andOr, out item);
 		return report;
+	}
+
+	/// <summary>
+	/// Puts the report on a CReportControl on a shown form, as a host does.
+	/// </summary>
+	private static Form Host(CReport report, out CReportControl control)
+	{
+		Form form = new Form();
+		control = new CReportControl();
+		control.Dock = DockStyle.Fill;
+		form.Controls.Add(control);
+		control.SetReport(report);
+		form.Show();
+		return form;
+	}
+
+	/// <summary>
+	/// Adds a data field to the report's detail, hosts the report and returns the section controls
+	/// of the design view, top to bottom.
+	/// </summary>
+	private static CSectionControl[] DesignWithData(CReport report, out Form form)
+	{
+		report.sectionDetail.Add(Data("Orders", "Amount"));
+		CReportControl control;
+		form = Host(report, out control);
+		return control.Controls[control.Controls.Count - 1].Controls.Cast<CSectionControl>().ToArray();
+	}
+
+	/// <summary>
+	/// Presses and releases the left button on the middle of the item.
+	/// </summary>
+	private static void Click(CSectionControl section, CControlBase item)
+	{
+		MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, item.ptLocation.X + item.size.Width / 2, item.ptLocation.Y + item.size.Height / 2, 0);
+		Call(section, "OnMouseDown", e);
+		Call(section, "OnMouseUp", e);
+	}
+
+	private static void Menu(CSectionControl section, string sItem)
+	{
+		((MenuItem)Field(section, sItem)).PerformClick();
+	}
+
+	[Fact]
+	public void CutAndPasteMoveAnItemToAnotherSectionAndCopyAndPasteLeaveItInBoth()
+	{
+		CReport report = SampleReport();
+		Form form;
+		CSectionControl[] alSections = DesignWithData(report, out form);
+		CSectionControl header = alSections[1], detail = alSections[2];
+
+		Click(detail, (CControlBase)report.sectionDetail.alControls[0]);
+		Menu(detail, "menuItemCut");
+		Assert.Empty(report.sectionDetail.alControls);
+		Menu(header, "menuItemPaste");
+		Assert.Equal("OrdersAmount", Assert.IsType<CData>(Assert.Single(report.spPage.sectionHeader.alControls)).sAlias);
+
+		Click(header, (CControlBase)report.spPage.sectionHeader.alControls[0]);
+		Menu(header, "menuItemCopy");
+		Menu(detail, "menuItemPaste");
+		Assert.Single(report.spPage.sectionHeader.alControls);
+		Assert.Equal("OrdersAmount", Assert.IsType<CData>(Assert.Single(report.sectionDetail.alControls)).sAlias);
+		form.Close();
+	}
+
+	[Fact]
+	public void APressOnAnItemFocusesItsSectionSoTheDeleteKeyRemovesIt()
+	{
+		CReport report = SampleReport();
+		Form form;
+		CSectionControl detail = DesignWithData(report, out form)[2];
+
+		Click(detail, (CControlBase)report.sectionDetail.alControls[0]);
+		Assert.True(detail.Focused);
+		// A key goes to the focused control.
+		Call(detail, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+		Assert.Empty(report.sectionDetail.alControls);
+		form.Close();
+	}
+
+	[Fact]
+	public void SettingsKeepTheMarginsOnOk()
+	{
+		CReport report = SampleReport();
+		CReportControl control;
+		Form form = Host(report, out control);
+		Assert.Equal(100, report.pageSettings.Margins.Left);
+
+		// The OK of Mono's page setup dialog sets no DialogResult; it is the dialog's accept button.
+		AnswerNextDialog(DialogResult.OK, f => ((Button)f.AcceptButton).PerformClick());
+		((Button)Field(control, "btnPrintSettings")).PerformClick();
+		Assert.InRange(report.pageSettings.Margins.Left, 98, 100);
+		Assert.InRange(report.pageSettings.Margins.Right, 98, 100);
+		Assert.True(report.iWidth > 0);
+		form.Close();
 	}
 
 	[Fact]
@@ -72,12 +168,8 @@ public class ReportTest : TestHelper
 	public void ControlShowsDesignViewAndANewLabelDrawsOnIt()
 	{
 		CReport report = new CReport(null, new CMetadata());
-		Form form = new Form();
-		CReportControl control = new CReportControl();
-		control.Dock = DockStyle.Fill;
-		form.Controls.Add(control);
-		control.SetReport(report);
-		form.Show();
+		CReportControl control;
+		Form form = Host(report, out control);
 
 		CDesignControl design = Assert.IsType<CDesignControl>(control.Controls[control.Controls.Count - 1]);
 		// Report, page header, detail, page footer, report footer.
