@@ -243,8 +243,10 @@ namespace EasiReports
 		{
 			m_data.sTable = comboTable.SelectedItem.ToString();
 			m_data.sField = comboField.SelectedItem.ToString();
-			// Stores the value object rather than its text, so its database type is kept.
-			m_data.oData = (comboData.SelectedItem as CDlgSelectData.CListData).oData;
+			// Stores the value object rather than its text, so its database type is kept. A field
+			// with no values leaves the value that the dialog was given.
+			if(comboData.SelectedItem != null)
+				m_data.oData = (comboData.SelectedItem as CDlgSelectData.CListData).oData;
 		}
 	}
 

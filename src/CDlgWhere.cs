@@ -561,18 +561,20 @@ namespace EasiReports
 		{
 			// No entry guard is needed because a click always comes from the user. The flag is
 			// raised below to mute the radio and text box handlers.
-			CDlgEditText dlg = new CDlgEditText(m_workItem.sText);
-			if(dlg.ShowDialog(this) != DialogResult.OK)
-				return;
+			using(CDlgEditText dlg = new CDlgEditText(m_workItem.sText))
+			{
+				if(dlg.ShowDialog(this) != DialogResult.OK)
+					return;
 
-			m_bInternalUpdate = true;
+				m_bInternalUpdate = true;
 			
-			radioText.Checked = true;
-			m_workItem.eWhereItemMode = CSql.EWhereItemMode.text;
-			m_workItem.sText = dlg.text;
-			textText.Text = m_workItem.UpdateValue();
+				radioText.Checked = true;
+				m_workItem.eWhereItemMode = CSql.EWhereItemMode.text;
+				m_workItem.sText = dlg.text;
+				textText.Text = m_workItem.UpdateValue();
 
-			m_bInternalUpdate = false;
+				m_bInternalUpdate = false;
+			}
 		}
 
 		/// <summary>
@@ -668,11 +670,13 @@ namespace EasiReports
 			// The current table, field and value seed the data dialog. The choice is read back
 			// from seldata after OK.
 			CSelectData seldata = new CSelectData(m_workItem.lhs.sTable,m_workItem.lhs.sField,m_workItem.lhs.oData);
-			CDlgSelectData dlg = new CDlgSelectData(m_report,seldata);
-			if(dlg.ShowDialog(this) != DialogResult.OK)
+			using(CDlgSelectData dlg = new CDlgSelectData(m_report,seldata))
 			{
-				this.Cursor = Cursors.Default;
-				return;
+				if(dlg.ShowDialog(this) != DialogResult.OK)
+				{
+					this.Cursor = Cursors.Default;
+					return;
+				}
 			}
 			this.Cursor = Cursors.Default;
 
@@ -839,11 +843,13 @@ namespace EasiReports
 		{
 			this.Cursor = Cursors.WaitCursor;
 			CSelectData seldata = new CSelectData(m_workItem.rhs.sTable,m_workItem.rhs.sField,m_workItem.rhs.oData);
-			CDlgSelectData dlg = new CDlgSelectData(m_report,seldata);
-			if(dlg.ShowDialog(this) != DialogResult.OK)
+			using(CDlgSelectData dlg = new CDlgSelectData(m_report,seldata))
 			{
-				this.Cursor = Cursors.Default;
-				return;
+				if(dlg.ShowDialog(this) != DialogResult.OK)
+				{
+					this.Cursor = Cursors.Default;
+					return;
+				}
 			}
 			this.Cursor = Cursors.Default;
 

@@ -76,7 +76,16 @@ namespace EasiReports
 			OleDbCommand command = m_connection.CreateCommand();
 			command.CommandText = m_report.sql;
 			m_connection.Open();
-			m_reader = command.ExecuteReader();
+			try
+			{
+				m_reader = command.ExecuteReader();
+			}
+			catch
+			{
+				// OnEndPrint does not run after a failed begin, so the connection is closed here.
+				m_connection.Close(); m_connection.Dispose(); m_connection = null;
+				throw;
+			}
 
 			InitHashtables();
 
@@ -126,8 +135,8 @@ namespace EasiReports
 				m_iNextSectionPairMax = m_iNextSectionPair = m_report.alSectionPairs.Count-1;
 				// Shift copies the first record into m_htCurrent; later PrintRecord reads the next
 				// row before shifting, so the reader always stays one record ahead of what is
-				// printed.
-				Shift();
+				// printed. With no rows there is no record to copy.
+				if( !m_bLastRecord ) Shift();
 				m_iSectionPair = m_iNextSectionPair;
 				m_iSectionPairMax = m_iNextSectionPairMax;
 			}

@@ -243,10 +243,10 @@ namespace EasiReports
 		public bool SaveToFile(string filename) {
 		
 			try {
-				Stream saveFile = (Stream) File.Open(filename, FileMode.Create);
-				BinaryFormatter formatter = new BinaryFormatter();
-				formatter.Serialize(saveFile, this);
-				saveFile.Close();
+				using (Stream saveFile = (Stream) File.Open(filename, FileMode.Create)) {
+					BinaryFormatter formatter = new BinaryFormatter();
+					formatter.Serialize(saveFile, this);
+				}
 
 				return true;
 			} 
@@ -260,10 +260,12 @@ namespace EasiReports
 		
 			try {
         
-				Stream loadFile = (Stream) File.Open(filename, FileMode.Open);
-				BinaryFormatter formatter = new BinaryFormatter();
-                CReport o = formatter.Deserialize(loadFile) as CReport;
-				loadFile.Close();
+				CReport o;
+				using (Stream loadFile = (Stream) File.Open(filename, FileMode.Open)) {
+					BinaryFormatter formatter = new BinaryFormatter();
+					formatter.Binder = new CReportBinder();
+					o = formatter.Deserialize(loadFile) as CReport;
+				}
 
 				// Copy the data over.
 				Copy(o);
@@ -272,6 +274,30 @@ namespace EasiReports
 			} catch (Exception e) {
 				MessageBox.Show(e.ToString());
 				return false;
+			}
+		}
+
+		/// <summary>
+		/// Lets a report file name only the types that a report holds: this library's own, and the
+		/// framework types of their fields. Any other type is refused before it is made.
+		/// </summary>
+		private class CReportBinder : SerializationBinder {
+			private static readonly string[] s_asTypes = {
+				"mscorlib System.Collections.ArrayList", "mscorlib System.Collections.Hashtable",
+				"mscorlib System.Guid", "mscorlib System.UnitySerializationHolder",	// DBNull
+				"System.Drawing System.Drawing.Color", "System.Drawing System.Drawing.Point",
+				"System.Drawing System.Drawing.Size", "System.Drawing System.Drawing.StringAlignment",
+				"System.Drawing System.Drawing.Font", "System.Drawing System.Drawing.FontStyle",
+				"System.Drawing System.Drawing.GraphicsUnit", "System.Drawing System.Drawing.Printing.PaperKind",
+				"System.Drawing System.Drawing.Printing.PaperSourceKind" };
+
+			public override Type BindToType(string sAssemblyName, string sTypeName) {
+				string sAssembly = new System.Reflection.AssemblyName(sAssemblyName).Name;
+				if (sAssembly != typeof(CReport).Assembly.GetName().Name && Array.IndexOf(s_asTypes, sAssembly + " " + sTypeName) < 0) {
+					throw new SerializationException("A report holds no " + sTypeName);
+				}
+				// The formatter binds the type as it would without a binder.
+				return null;
 			}
 		}
 

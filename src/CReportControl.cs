@@ -130,8 +130,14 @@ namespace EasiReports
 		{
 			// remove any existing control
 			Controls.Remove(m_control);
+			if (m_control != null)
+			{
+				m_control.Dispose();
+				m_control = null;
+			}
 
-			switch(state)
+			// There is no view to show before a CReport is set.
+			switch(m_report == null ? State.eNull : state)
 			{
 				case State.eDesign:
 					m_control = new CDesignControl(m_report);
@@ -189,6 +195,8 @@ namespace EasiReports
 
 		private void btnPrint_Click(object sender, System.EventArgs e)
 		{
+			// There is nothing to print before a CReport is set.
+			if (m_report == null) return;
 			PrintDialog dialog = new PrintDialog();
 			// The dialog edits the report's own settings object, so the chosen printer stays with
 			// the report. Cancel prints nothing.
@@ -202,6 +210,8 @@ namespace EasiReports
 
 		private void btnPrintSettings_Click(object sender, System.EventArgs e)
 		{
+			// There is nothing to set up before a CReport is set.
+			if (m_report == null) return;
 			PageSetupDialog dialog = new PageSetupDialog();
 			dialog.PageSettings = m_report.pageSettings;
 			dialog.PrinterSettings = m_report.printerSettings;

@@ -534,6 +534,15 @@ namespace EasiReports
 				return;
 			}
 
+			// Each paste puts in a copy on this section's grid, so the item on the clipboard can be
+			// pasted again and every copy is edited apart.
+			if (c is CLineControl)
+				c = new CLineControl(new CLine((c as CLineControl).line), m_section.grid);
+			else if (c is CLabelControl)
+				c = new CLabelControl(new CLabel((c as CLabelControl).label), m_section.grid);
+			else
+				c = new CDataControl(m_section.report.metadata, new CData((c as CDataControl).data), m_section.grid);
+
 			// A pasted item goes to the front of both lists.
 			m_alControls.Insert(0, c);
 			m_section.alControls.Insert(0, c.controlBase);

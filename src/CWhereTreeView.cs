@@ -105,10 +105,11 @@ namespace EasiReports {
 				node.Text = whereAndOr.ToString();
 			} else if( o is CWhereItem ) {
 				CWhereItem whereItem = o as CWhereItem;
-				CDlgWhere dlg = new CDlgWhere( report, whereItem );
-				// On cancel the label is left as it was.
-				if( dlg.ShowDialog( this ) != DialogResult.OK )
-					return;
+				using( CDlgWhere dlg = new CDlgWhere( report, whereItem ) ) {
+					// On cancel the label is left as it was.
+					if( dlg.ShowDialog( this ) != DialogResult.OK )
+						return;
+				}
 				node.Text = whereItem.ToString();
 			}
 		}

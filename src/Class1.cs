@@ -852,11 +852,13 @@ namespace EasiReports
 		{
 			// Strips are as wide as the report and follow horizontal scrolling.
 			Rectangle r = new Rectangle(AutoScrollPosition.X, y, m_report.iWidth, 22);
-			g.DrawRectangle(new Pen(ForeColor, 1), r);
+			using (Pen pen = new Pen(ForeColor, 1))
+				g.DrawRectangle(pen, r);
 			r.Inflate(-1, -1);
 			ControlPaint.DrawButton(g, r, ButtonState.Normal);
 			r.Inflate(-2, -2);
-			g.DrawString(text, Font, new SolidBrush(ForeColor), r);
+			using (SolidBrush brush = new SolidBrush(ForeColor))
+				g.DrawString(text, Font, brush, r);
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)
@@ -1011,11 +1013,15 @@ namespace EasiReports
 			// The section controls are rebuilt after the dialog closes, whatever it returned.
 			CDlgReport d = new CDlgReport(m_report);
 			d.ShowDialog(this);
+			d.Dispose();
 			SetFromReport();
 		}
 
 		private void SetFromReport()
 		{
+			// Disposing a section control also takes it out of Controls.
+			for (int i = Controls.Count - 1; i >= 0; i--)
+				Controls[i].Dispose();
 			Controls.Clear();
 
 			if (m_report != null)

@@ -30,6 +30,7 @@ namespace System.Data.OleDb
 	internal class OleDbDataReader
 	{
 		private SqliteDataReader m_reader;
+		private bool m_bRow = false;
 
 		internal OleDbDataReader(SqliteDataReader reader)
 		{
@@ -43,12 +44,12 @@ namespace System.Data.OleDb
 
 		public object this[string sName]
 		{
-			get { return m_reader[sName]; }
+			get { CheckRow(); return m_reader[sName]; }
 		}
 
 		public bool Read()
 		{
-			return m_reader.Read();
+			return m_bRow = m_reader.Read();
 		}
 
 		public string GetName(int i)
@@ -58,7 +59,17 @@ namespace System.Data.OleDb
 
 		public object GetValue(int i)
 		{
+			CheckRow();
 			return m_reader.GetValue(i);
+		}
+
+		/// <summary>
+		/// As with OLE DB, a value can only be read on a row: not before the first Read, nor
+		/// after the Read that found no more rows. SQLite's reader gives no error there.
+		/// </summary>
+		private void CheckRow()
+		{
+			if (!m_bRow) throw new InvalidOperationException("There is no current row to read.");
 		}
 
 		public DataTable GetSchemaTable()

@@ -72,6 +72,11 @@ public class DatabaseTest : TestHelper
 		data = new CSelectData("Orders", "Amount", null);
 		Run(new CDlgSelectData(report, data), "buttonOK", null);
 		Assert.IsType<decimal>(data.oData);
+
+		// A field with no values keeps the value the dialog was given.
+		data = new CSelectData("Customers", "Country", "UK");
+		Run(new CDlgSelectData(SampleReport(SampleDb.Create("")), data), "buttonOK", null);
+		Assert.Equal("UK", data.oData);
 	}
 
 	[Fact]

@@ -93,6 +93,9 @@ public class PrintTest : TestHelper
 		CPrintDocument document;
 		List<string> alPages = Pages(GroupedReport("INSERT INTO Customers (Name, Country) VALUES ('Bob', 'US'), ('Ann', 'UK'), ('Cy', 'UK');"), out document);
 		Assert.Equal(new[] { "RPHDDFHDFrp" }, alPages);
+
+		// With no rows the report prints its headers and footers alone.
+		Assert.Equal(new[] { "RPrp" }, Pages(GroupedReport(""), out document));
 	}
 
 	[Fact]

@@ -1,6 +1,9 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using EasiReports;
 using Xunit;
@@ -162,11 +165,40 @@ public class ReportTest : TestHelper
 		Assert.Equal(Color.Red.ToArgb(), lb.foreColour.ToArgb());
 		Assert.Equal("OrdersAmount", ((CData)loaded.sectionDetail.alControls[1]).sAlias);
 		Assert.Same(loaded, loaded.sectionDetail.report);
+
+		// A file that names a type a report does not hold is refused before that type is made.
+		using (Stream stream = File.Create(sFile))
+			new BinaryFormatter().Serialize(stream, new NotAReport());
+		AnswerNextDialog(DialogResult.OK, f => ((Button)f.AcceptButton).PerformClick());
+		Assert.False(loaded.LoadFromFile(sFile));
+		File.Delete(sFile);
+		Assert.Equal(0, NotAReport.iMade);
+		Assert.Equal(report.sql, loaded.sql);
+	}
+
+	[Serializable]
+	private class NotAReport
+	{
+		public static int iMade = 0;
+
+		[OnDeserializing]
+		private void Made(StreamingContext context)
+		{
+			iMade++;
+		}
 	}
 
 	[Fact]
 	public void ControlShowsDesignViewAndANewLabelDrawsOnIt()
 	{
+		// Before a CReport is set there is no view, and Preview, Print and Settings do nothing.
+		CReportControl empty;
+		Form formEmpty = Host(null, out empty);
+		foreach (string sButton in new[] { "btnPreview", "btnPrint", "btnPrintSettings" })
+			((Button)Field(empty, sButton)).PerformClick();
+		Assert.Equal(5, empty.Controls.Count);
+		formEmpty.Close();
+
 		CReport report = new CReport(null, new CMetadata());
 		CReportControl control;
 		Form form = Host(report, out control);
