@@ -456,12 +456,14 @@ namespace EasiReports
 			CMetadata.ColumnInfo ci = m_metadata.GetColumn(this.cbTable.Text, this.cbField.Text);
 			if (ci == null)
 				return;
-			CDlgFormat dlg = new CDlgFormat(ci.DataType);
-			// The dialog starts from the current text, and only OK replaces it.
-			dlg.sFormat = this.textBoxFormat.Text;
-			if (dlg.ShowDialog() != DialogResult.OK)
-				return;
-			this.textBoxFormat.Text = dlg.sFormat;
+			using (CDlgFormat dlg = new CDlgFormat(ci.DataType))
+			{
+				// The dialog starts from the current text, and only OK replaces it.
+				dlg.sFormat = this.textBoxFormat.Text;
+				if (dlg.ShowDialog() != DialogResult.OK)
+					return;
+				this.textBoxFormat.Text = dlg.sFormat;
+			}
 		}
 		private void btnFont_Click(object sender, System.EventArgs e)
 		{

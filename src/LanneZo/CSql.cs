@@ -343,9 +343,8 @@ namespace EasiReports
 
             private void AddWhere(ref string s)
             {
-                // If m_whereTree is null, this line throws. The tree must be set with AddWhereTree
-                // before sStatement is read.
-                if (sql.m_whereTree.Count == 0) return;
+                // With no tree set by AddWhereTree, or an empty one, there is no WHERE clause.
+                if (sql.m_whereTree == null || sql.m_whereTree.Count == 0) return;
 
                 s += " WHERE ";
 
@@ -1002,14 +1001,14 @@ namespace EasiReports
             public CWhereTreeNode(CTreeNode n)
                 : base(n)
             {
-                // The copied node's data is replaced with a new object, so edits to the copy do
-                // not reach the source's where item.
+                // The copy gets a new object for its data, so edits to the copy do not reach the
+                // source's where item, and the source keeps its own.
                 if (n.data is CWhereClause)
-                    n.data = new CWhereClause();
+                    data = new CWhereClause();
                 else if (n.data is CWhereAndOr)
-                    n.data = new CWhereAndOr(n.data as CWhereAndOr);
+                    data = new CWhereAndOr(n.data as CWhereAndOr);
                 else if (n.data is CWhereItem)
-                    n.data = new CWhereItem(n.data as CWhereItem);
+                    data = new CWhereItem(n.data as CWhereItem);
             }
 
             #region serialization
@@ -1102,9 +1101,9 @@ namespace EasiReports
                 if (childExisted)
                 {
                     newWhereAndOrNode = new CWhereTreeNode(new CWhereAndOr());
-                    // This call is on this node, not on the new child, so the and/or node goes in
-                    // after this node.
-                    InsertNext(newWhereAndOrNode);
+                    // The and/or node goes in after the new child, between it and the children
+                    // that were there before.
+                    newWhereItemNode.InsertNext(newWhereAndOrNode);
                 }
             }
 
@@ -1322,7 +1321,7 @@ namespace EasiReports
         #endregion
 
         /// <summary>
-        /// This stays null until AddWhereTree is called, and the writer needs it to be set.
+        /// This stays null until AddWhereTree is called, and the writer then writes no WHERE.
         /// </summary>
         public CWhereTree m_whereTree = null;
         #endregion

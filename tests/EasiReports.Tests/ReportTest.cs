@@ -131,6 +131,28 @@ public class ReportTest : TestHelper
 	{
 		Assert.Equal("SELECT Customers.Country AS CustomersCountry, Customers.Name AS CustomersName FROM Customers"
 			+ " WHERE Customers.Country = 'O''Neill' ORDER BY Customers.Name DESC", GroupedReport().sql);
+
+		// With no where tree there is no WHERE.
+		CSql sql = new CSql(null, new CMetadata());
+		sql.AddSelect("Customers", "Name", "CustomersName");
+		Assert.Equal("SELECT Customers.Name AS CustomersName FROM Customers", sql.sStatement);
+
+		// A copied report has where items of its own.
+		CReport report = GroupedReport();
+		CSql.CWhereItem where = (CSql.CWhereItem)report.treeWhere.root.child.data;
+		CReport copy = new CReport(report);
+		where.rhs.oData = "UK";
+		Assert.Contains("Customers.Country = 'UK'", report.sql);
+		Assert.Contains("Customers.Country = 'O''Neill'", copy.sql);
+
+		// A child put first in a group is joined to the children already there.
+		report = new CReport(null, new CMetadata());
+		report.sectionDetail.Add(Data("Customers", "Name"));
+		CSql.CWhereTreeNode group = (CSql.CWhereTreeNode)report.treeWhere.root.InsertChild(new CSql.CWhereClause());
+		CSql.CWhereTreeNode andOr, item;
+		group.InsertChild(new CSql.CWhereItem("Customers.ID > 1"), out andOr, out item);
+		group.InsertChild(new CSql.CWhereItem("Customers.ID < 9"), out andOr, out item);
+		Assert.Equal("SELECT Customers.Name AS CustomersName FROM Customers WHERE  ( Customers.ID < 9 AND Customers.ID > 1 ) ", report.sql);
 	}
 
 	[Fact]
