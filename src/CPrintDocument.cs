@@ -450,8 +450,9 @@ namespace EasiReports
 		private bool PrintSection( CSection section, bool bPrint )
 		{
 			// A section that does not fit ends the page without drawing; the caller's state is
-			// left unchanged so the same section is retried on the next page.
-			if( m_y + section.iHeight > m_yMax )
+			// left unchanged so the same section is retried on the next page. At the top of a page
+			// it is drawn anyway, as no later page has more room for it.
+			if( m_y + section.iHeight > m_yMax && !m_bTopOfPage )
 			{
 				m_bFinishedPage = true;
 				return( false );

@@ -510,6 +510,8 @@ namespace EasiReports
 		private void Paste()
 		{
 			IDataObject o = Clipboard.GetDataObject();
+			// Mono gives no data object for an empty clipboard; there is then nothing to paste.
+			if (o == null) return;
 
 			CControl c = null;
 			

@@ -121,6 +121,12 @@ public class PrintTest : TestHelper
 		Assert.Equal(100, sAll.Count(c => c == 'D'));
 		Assert.Equal(2, sAll.Count(c => c == 'H'));
 		Assert.Equal(2, sAll.Count(c => c == 'F'));
+
+		// A detail taller than the page is drawn at the top of a page of its own, with the page
+		// footer over its end, and the pages do not run on.
+		report = GroupedReport("INSERT INTO Customers (Name, Country) VALUES ('A', 'UK'), ('B', 'UK');");
+		report.sectionDetail.iHeight = 2000;
+		Assert.Equal(new[] { "RPHp", "PDpD", "PDpD", "PFrp" }, Pages(report, out document));
 	}
 
 	[Fact]

@@ -80,6 +80,11 @@ public class ReportTest : TestHelper
 		CSectionControl[] alSections = DesignWithData(report, out form);
 		CSectionControl header = alSections[1], detail = alSections[2];
 
+		// With nothing on the clipboard, Paste adds nothing.
+		Clipboard.Clear();
+		Menu(header, "menuItemPaste");
+		Assert.Empty(report.spPage.sectionHeader.alControls);
+
 		Click(detail, (CControlBase)report.sectionDetail.alControls[0]);
 		Menu(detail, "menuItemCut");
 		Assert.Empty(report.sectionDetail.alControls);
