@@ -167,8 +167,8 @@ namespace EasiReports
 	}
 
 	/// <summary>
-	/// Adds dragging of the whole item. b and h hold the cursor's offset from the item's top-left
-	/// corner while a drag is in progress.
+	/// Adds dragging of the whole item. m_iOffsetX and m_iOffsetY hold the cursor's offset from
+	/// the item's top-left corner while a drag is in progress.
 	/// </summary>
 	[Serializable()]
 	internal abstract class CMoveableControl : CControl
@@ -176,8 +176,8 @@ namespace EasiReports
 		protected bool m_bAllowMove = true;
 		protected bool m_bMoving = false;
 
-		protected int b = 0;
-		protected int h = 0;
+		protected int m_iOffsetX = 0;
+		protected int m_iOffsetY = 0;
 
 		public CMoveableControl(CControlBase c, CGridSettings g) : base(c, g)
 		{
@@ -199,8 +199,8 @@ namespace EasiReports
 			}
 
 			m_bMoving = true;
-			b = e.X - m_controlBase.ptLocation.X;
-			h = e.Y - m_controlBase.ptLocation.Y;
+			m_iOffsetX = e.X - m_controlBase.ptLocation.X;
+			m_iOffsetY = e.Y - m_controlBase.ptLocation.Y;
 		}
 		public override void OnMouseUp(MouseEventArgs e)
 		{
@@ -212,8 +212,8 @@ namespace EasiReports
 			}
 
 			m_bMoving = false;
-			b = 0;
-			h = 0;
+			m_iOffsetX = 0;
+			m_iOffsetY = 0;
 		}
 		public override void OnMouseMove(MouseEventArgs e)
 		{
@@ -225,9 +225,9 @@ namespace EasiReports
 			}
 
 			// Keeps the grab offset constant, so the point first clicked stays under the cursor; x
-			// works out to e.X - b.
-			int dx = (e.X - m_controlBase.ptLocation.X) - b;
-			int dy = (e.Y - m_controlBase.ptLocation.Y) - h;
+			// works out to e.X - m_iOffsetX.
+			int dx = (e.X - m_controlBase.ptLocation.X) - m_iOffsetX;
+			int dy = (e.Y - m_controlBase.ptLocation.Y) - m_iOffsetY;
 
 			int x = m_controlBase.ptLocation.X + dx;
 			// Clamped to 0 before snapping, so an item can't be dragged above or left of the
@@ -837,16 +837,16 @@ namespace EasiReports
 		{
 			base.OnPaint(pe);
 
-			int hHeight = 0;
+			int iBottom = 0;
 
 			// Assumes every child is a CSectionControl; adding any other kind of control would
 			// make this cast fail.
 			foreach (CSectionControl c in Controls)
 			{
 				DrawButton(pe.Graphics, c.Location.Y - 22, c.section.sText);
-				hHeight = c.Location.Y + c.Size.Height;
+				iBottom = c.Location.Y + c.Size.Height;
 			}
-			DrawButton(pe.Graphics, hHeight, "End");
+			DrawButton(pe.Graphics, iBottom, "End");
 		}
 		protected void DrawButton(Graphics g, int y, string text)
 		{

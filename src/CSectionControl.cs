@@ -45,7 +45,7 @@ namespace EasiReports
 
 		private CSection m_section = null;
 		private ArrayList m_alControls = null;
-		private bool m_bDraging = false;
+		private bool m_bDragging = false;
 		private bool m_bDoubleClick = false;
 
 		public CSectionControl(CSection section)
@@ -253,7 +253,7 @@ namespace EasiReports
 			
 			// Set on any press, even off every item. While it is set, each move repaints the
 			// section.
-			m_bDraging = true;
+			m_bDragging = true;
 			bool bSelected = false;
 
 			// enumerate to find hit
@@ -281,7 +281,7 @@ namespace EasiReports
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp (e);
-			m_bDraging = false;
+			m_bDragging = false;
 
 			// Every item gets the release, not only the one under the pointer, so a drag ends
 			// wherever the button is let go.
@@ -320,7 +320,7 @@ namespace EasiReports
 		{
 			base.OnMouseMove (e);
 
-			if (m_bDraging)
+			if (m_bDragging)
 			{
 				Invalidate();
 			}

@@ -265,7 +265,7 @@ namespace EasiReports
                     // m_sFunction is placed between the two fields exactly as given, with no
                     // spaces. AddJoin always passes "=".
                     t += ji.m_sFunction;
-                    AddTableField(ref t, ji.m_sForeignTable, jii.m_sForiegnField);
+                    AddTableField(ref t, ji.m_sForeignTable, jii.m_sForeignField);
                 }
 
                 if (ji.m_alFields.Count > 1) t += ")";
@@ -309,7 +309,7 @@ namespace EasiReports
 
                     // The fields are written foreign first and primary second, to match the
                     // reversed table order.
-                    AddTableField(ref t, ji.m_sForeignTable, jii.m_sForiegnField);
+                    AddTableField(ref t, ji.m_sForeignTable, jii.m_sForeignField);
                     t += ji.m_sFunction;
                     AddTableField(ref t, ji.m_sPrimaryTable, jii.m_sPrimaryField);
                 }
@@ -482,11 +482,11 @@ namespace EasiReports
             public CJoinItemItem(string pf, string ff)
             {
                 m_sPrimaryField = pf;
-                m_sForiegnField = ff;
+                m_sForeignField = ff;
             }
 
             public string m_sPrimaryField;
-            public string m_sForiegnField;
+            public string m_sForeignField;
         }
 
         public ArrayList m_alJoin = new ArrayList();
@@ -891,7 +891,7 @@ namespace EasiReports
         }
         #endregion
 
-        #region where and/or
+        #region where clause
         [Serializable]
         internal class CWhereClause : System.Runtime.Serialization.ISerializable
         {
@@ -1054,13 +1054,13 @@ namespace EasiReports
             /// </summary>
             public void InsertNext(CWhereItem whereItem, out CWhereTreeNode newWhereAndOrNode, out CWhereTreeNode newWhereItemNode)
             {
-                CWhereTreeNode iWhereTreeNode = this;
+                CWhereTreeNode whereTreeNode = this;
 
                 // is this a and/or node? then insert after the previous where node
-                if (iWhereTreeNode.data is CWhereAndOr) iWhereTreeNode = previous as CWhereTreeNode;
+                if (whereTreeNode.data is CWhereAndOr) whereTreeNode = previous as CWhereTreeNode;
 
                 newWhereAndOrNode = new CWhereTreeNode(new CWhereAndOr());
-                iWhereTreeNode.InsertNext(newWhereAndOrNode);
+                whereTreeNode.InsertNext(newWhereAndOrNode);
 
                 newWhereItemNode = new CWhereTreeNode(whereItem);
                 newWhereAndOrNode.InsertNext(newWhereItemNode);

@@ -122,7 +122,7 @@ namespace EasiReports {
 
 		/// <summary>
 		/// Inserts a new join and item after the selected node, in the model and then in the view,
-		/// and returns the new item's node. pi is the join and pj the item.
+		/// and returns the new item's node.
 		/// </summary>
 		private TreeNode InsertNext( TreeNode treeViewNode, CWhereItem whereItem ) {
 			TreeNode newNode = null;
@@ -134,9 +134,9 @@ namespace EasiReports {
 			object o = selectedWhereTreeNode.data;
 
 			if( selectedWhereTreeNode.data is CWhereAndOr ) {
-				CWhereTreeNode pi = null;
-				CWhereTreeNode pj = null;
-				selectedWhereTreeNode.InsertNext( whereItem, out pi, out pj );
+				CWhereTreeNode newWhereAndOrNode = null;
+				CWhereTreeNode newWhereItemNode = null;
+				selectedWhereTreeNode.InsertNext( whereItem, out newWhereAndOrNode, out newWhereItemNode );
 
 				// When a join is selected the insert is anchored on the item before it, so the new
 				// pair lands after that item in the view.
@@ -144,30 +144,30 @@ namespace EasiReports {
 				TreeNodeCollection treeViewNodeCollection = GetTreeViewNodeCollection( treeViewNode );
 				int k = treeViewNode.Index;
 
-				TreeNode itemNode = new TreeNode( pi.ToString() );
-				itemNode.Tag = pi;
+				TreeNode andOrNode = new TreeNode( newWhereAndOrNode.ToString() );
+				andOrNode.Tag = newWhereAndOrNode;
 				k++;
-				treeViewNodeCollection.Insert( k, itemNode );
+				treeViewNodeCollection.Insert( k, andOrNode );
 
-				newNode = new TreeNode( pj.ToString() );
-				newNode.Tag = pj;
+				newNode = new TreeNode( newWhereItemNode.ToString() );
+				newNode.Tag = newWhereItemNode;
 				k++;
 				treeViewNodeCollection.Insert( k, newNode );
 			} else {
-				CWhereTreeNode pi = null;
-				CWhereTreeNode pj = null;
-				selectedWhereTreeNode.InsertNext( whereItem, out pi, out pj );
+				CWhereTreeNode newWhereAndOrNode = null;
+				CWhereTreeNode newWhereItemNode = null;
+				selectedWhereTreeNode.InsertNext( whereItem, out newWhereAndOrNode, out newWhereItemNode );
 
 				TreeNodeCollection treeViewNodeCollection = GetTreeViewNodeCollection( treeViewNode );
 				int k = treeViewNode.Index;
 
-				TreeNode itemNode = new TreeNode( pi.ToString() );
-				itemNode.Tag = pi;
+				TreeNode andOrNode = new TreeNode( newWhereAndOrNode.ToString() );
+				andOrNode.Tag = newWhereAndOrNode;
 				k++;
-				treeViewNodeCollection.Insert( k, itemNode );
+				treeViewNodeCollection.Insert( k, andOrNode );
 
-				newNode = new TreeNode( pj.ToString() );
-				newNode.Tag = pj;
+				newNode = new TreeNode( newWhereItemNode.ToString() );
+				newNode.Tag = newWhereItemNode;
 				k++;
 				treeViewNodeCollection.Insert( k, newNode );
 			}
@@ -183,9 +183,9 @@ namespace EasiReports {
 			TreeNode newNode = null;
 			CTreeNode root = m_whereTree.root;
 
-			CWhereTreeNode whereTreeNodeClause = null;
+			CWhereTreeNode whereTreeNodeAndOr = null;
 			CWhereTreeNode whereTreeNodeItem = null;
-			CWhereTreeNode.InsertRootChild( root, whereItem, out whereTreeNodeClause, out whereTreeNodeItem );
+			CWhereTreeNode.InsertRootChild( root, whereItem, out whereTreeNodeAndOr, out whereTreeNodeItem );
 
 			//
 			// Insert into tree view
@@ -197,8 +197,8 @@ namespace EasiReports {
 			treeViewNodeCollection.Insert( 0, newNode );
 
 			if( treeViewNodeCollection.Count > 1 ) {
-				TreeNode andOrNode = new TreeNode( whereTreeNodeClause.ToString() );
-				andOrNode.Tag = whereTreeNodeClause;
+				TreeNode andOrNode = new TreeNode( whereTreeNodeAndOr.ToString() );
+				andOrNode.Tag = whereTreeNodeAndOr;
 				treeViewNodeCollection.Insert( 1, andOrNode );
 			}
 			return newNode;
@@ -292,17 +292,17 @@ namespace EasiReports {
 			TreeNodeCollection treeViewNodeCollection = GetTreeViewNodeCollection( treeViewNode );
 
 			int i = treeViewNode.Index;
-			int eo = -1;
+			int iAndOr = -1;
 			TreeNode nextNode = null;
 
 			// Index 2 is the next item past the adjacent join; i - 2 and i + 2 do the same on the
 			// other side.
 			if( ( treeViewNodeCollection.Count > 1 ) ) {
 				if( i == 0 ) {
-					eo = 0;
+					iAndOr = 0;
 					nextNode = treeViewNodeCollection[ 2 ];
 				} else {
-					eo = i - 1;
+					iAndOr = i - 1;
 					if( i == treeViewNodeCollection.Count - 1 ) {
 						nextNode = treeViewNodeCollection[ i - 2 ];
 					} else {
@@ -312,9 +312,9 @@ namespace EasiReports {
 			}
 			treeViewNodeCollection.RemoveAt( i );
 
-			// Removing i first means eo, always below i, still points at the right join.
-			if( eo >= 0 )
-				treeViewNodeCollection.RemoveAt( eo );
+			// Removing i first means iAndOr, always below i, still points at the right join.
+			if( iAndOr >= 0 )
+				treeViewNodeCollection.RemoveAt( iAndOr );
 
 			if( nextNode != null )
 				SelectedNode = nextNode;
@@ -364,15 +364,15 @@ namespace EasiReports {
 				return;
 			}
 
-			CWhereTreeNode pi = null;
-			CWhereTreeNode pj = null;
-			whereTreeNodeItem.MoveToPrevious( out pi, out pj );
+			CWhereTreeNode newWhereAndOrNode = null;
+			CWhereTreeNode newWhereItemNode = null;
+			whereTreeNodeItem.MoveToPrevious( out newWhereAndOrNode, out newWhereItemNode );
 
 			TreeNode newItemNode = node.Clone() as TreeNode;
-			newItemNode.Tag = pj;
+			newItemNode.Tag = newWhereItemNode;
 
-			TreeNode newAndOrNode = new TreeNode( pi.ToString() );
-			newAndOrNode.Tag = pi;
+			TreeNode newAndOrNode = new TreeNode( newWhereAndOrNode.ToString() );
+			newAndOrNode.Tag = newWhereAndOrNode;
 
 			// At the top of a nested branch, the item leaves the group and goes in front of it in
 			// the parent collection.
@@ -435,15 +435,15 @@ namespace EasiReports {
 				return;
 			}
 
-			CWhereTreeNode pi = null;
-			CWhereTreeNode pj = null;
-			whereTreeNodeItem.MoveToNext( out pi, out pj );
+			CWhereTreeNode newWhereAndOrNode = null;
+			CWhereTreeNode newWhereItemNode = null;
+			whereTreeNodeItem.MoveToNext( out newWhereAndOrNode, out newWhereItemNode );
 
 			TreeNode newItemNode = node.Clone() as TreeNode;
-			newItemNode.Tag = pj;
+			newItemNode.Tag = newWhereItemNode;
 
-			TreeNode newAndOrNode = new TreeNode( pi.ToString() );
-			newAndOrNode.Tag = pi;
+			TreeNode newAndOrNode = new TreeNode( newWhereAndOrNode.ToString() );
+			newAndOrNode.Tag = newWhereAndOrNode;
 
 			// Mirrors MoveToPrevious: into a following group, past the next item, or out of the
 			// group just after it.
@@ -502,15 +502,15 @@ namespace EasiReports {
 				return;
 			}
 
-			CWhereTreeNode pi = null;
-			CWhereTreeNode pj = null;
-			whereTreeNodeItem.MoveToParent( out pi, out pj );
+			CWhereTreeNode newWhereAndOrNode = null;
+			CWhereTreeNode newWhereItemNode = null;
+			whereTreeNodeItem.MoveToParent( out newWhereAndOrNode, out newWhereItemNode );
 
 			TreeNode newItemNode = node.Clone() as TreeNode;
-			newItemNode.Tag = pj;
+			newItemNode.Tag = newWhereItemNode;
 
-			TreeNode newAndOrNode = new TreeNode( pi.ToString() );
-			newAndOrNode.Tag = pi;
+			TreeNode newAndOrNode = new TreeNode( newWhereAndOrNode.ToString() );
+			newAndOrNode.Tag = newWhereAndOrNode;
 
 			int i = node.Parent.Index;
 			TreeNodeCollection tn = GetTreeViewNodeCollection( node.Parent );
@@ -545,24 +545,24 @@ namespace EasiReports {
 				return;
 			}
 
-			CTreeNode pi = null;
+			CTreeNode newWhereClauseNode = null;
 			CWhereClause whereClause = new CWhereClause();
 			// The anchor is found before Cut, since Cut detaches the node from its neighbours.
 			if( whereTreeNodeItem.isFirst ) {
 				CTreeNode parent = whereTreeNodeItem.parent;
 				whereTreeNodeItem.Cut();
-				pi = parent.InsertChild( whereClause );
+				newWhereClauseNode = parent.InsertChild( whereClause );
 			} else {
 				CTreeNode previous = whereTreeNodeItem.previous;
 				whereTreeNodeItem.Cut();
-				pi = previous.InsertNext( whereClause );
+				newWhereClauseNode = previous.InsertNext( whereClause );
 			}
-			pi.InsertChild( whereTreeNodeItem );
+			newWhereClauseNode.InsertChild( whereTreeNodeItem );
 
 			TreeNodeCollection t = GetTreeViewNodeCollection( node );
 			int i = node.Index;
-			TreeNode newNodeClause = new TreeNode( pi.ToString() );
-			newNodeClause.Tag = pi;
+			TreeNode newNodeClause = new TreeNode( newWhereClauseNode.ToString() );
+			newNodeClause.Tag = newWhereClauseNode;
 			t.Insert( i, newNodeClause );
 			TreeNode newItemNode = node.Clone() as TreeNode;
 			newNodeClause.Nodes.Insert( 0, newItemNode );
