@@ -53,7 +53,7 @@ namespace EasiReports
 		{
 			try
 			{
-				int iVersion = info.GetInt32("GridSettingsVersion");
+				info.GetInt32("GridSettingsVersion");
 
 				m_bShowGrid = info.GetBoolean("bShowGrid");
 				X = info.GetInt32("X");
@@ -607,8 +607,7 @@ namespace EasiReports
 			double dist = area / len;
 
 			// Integer division: a 3-pixel pen gives a tolerance of 1 + 2 = 3 pixels.
-			bool bHitTest = dist <= line.iWidth / 2 + 2;
-			return bHitTest;
+			return dist <= line.iWidth / 2 + 2;
 		}
 		public override void OnPaint(PaintEventArgs e)
 		{

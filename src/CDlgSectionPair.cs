@@ -26,7 +26,7 @@ namespace EasiReports
 			m_metadata    = m;
 
 			FillCombo.FillTables(m_metadata, cbTable);
-			cbTable.SelectedItem = (string)m_sectionPair.sTable;
+			cbTable.SelectedItem = m_sectionPair.sTable;
 			// A saved table that is not in the list leaves no selection, so the first table is
 			// used. This throws if the metadata lists no tables.
 			if(cbTable.SelectedItem == null)
@@ -36,7 +36,7 @@ namespace EasiReports
 			if(cbTable.SelectedItem != null)
 			{
                 FillCombo.FillFields(m_metadata, cbTable.SelectedItem.ToString(), cbField);
-                cbField.SelectedItem = (string)m_sectionPair.sField;
+                cbField.SelectedItem = m_sectionPair.sField;
                 // The field falls back the same way: a saved field not found in the chosen table
                 // gives way to that table's first field.
                 if (cbField.SelectedItem == null)

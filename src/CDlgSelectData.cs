@@ -175,7 +175,6 @@ namespace EasiReports
 
 		private void FillComboData()
 		{
-			CListData interim;
 			System.Data.DataTable schemaTable;
 			System.Data.DataRow schema;
 
@@ -197,8 +196,7 @@ namespace EasiReports
 			{
 				// Each value keeps its original object. Only the shown text comes from ToString,
 				// and comboData sorts by that text.
-				interim = new CListData(reader.GetValue(0));
-				comboData.Items.Add(interim);
+				comboData.Items.Add(new CListData(reader.GetValue(0)));
 			}
 			if(comboData.Items.Count > 0)
 			{

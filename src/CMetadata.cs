@@ -29,7 +29,7 @@ namespace EasiReports {
 			// Loading saved metadata is blocked by the same licence test as construction.
 			if (!CLicense.sbRun) throw new System.ComponentModel.LicenseException(typeof(CMetadata));
 			try {
-				int iVersion = info.GetInt32("MetadataVersion");
+				info.GetInt32("MetadataVersion");
 				// A failed load leaves m_htTables null after the message box, so later lookups on
 				// this object throw.
 				m_htTables = info.GetValue("htTables", typeof(System.Collections.Hashtable)) as System.Collections.Hashtable;
@@ -80,7 +80,7 @@ namespace EasiReports {
 				try {
 					// The version number is read but not yet used to choose a layout; every reader
 					// expects version 1 fields.
-					int iVersion = info.GetInt32("TableInfoVersion");
+					info.GetInt32("TableInfoVersion");
 					Catalog = info.GetString("Catalog");
 					Schema = info.GetString("Schema");
 					Name = info.GetString("Name");
@@ -127,7 +127,7 @@ namespace EasiReports {
 			public TableItem(SerializationInfo info, StreamingContext context) : base(info,context)
 			{
 				try {
-					int iVersion = info.GetInt32("TableItemVersion");
+					info.GetInt32("TableItemVersion");
 					Columns = info.GetValue("Columns", typeof(System.Collections.ArrayList)) as System.Collections.ArrayList;
 					PrimaryKeys = info.GetValue("PrimaryKeys", typeof(System.Collections.ArrayList)) as System.Collections.ArrayList;
 					ForeignKeys = info.GetValue("ForeignKeys", typeof(System.Collections.Hashtable)) as System.Collections.Hashtable;
@@ -220,7 +220,7 @@ namespace EasiReports {
 			public ColumnInfo(SerializationInfo info, StreamingContext context)
 			{
 				try {
-					int iVersion = info.GetInt32("ColumnInfoVersion");
+					info.GetInt32("ColumnInfoVersion");
 					TableCatalog = info.GetString("TableCatalog");
 					TableSchema = info.GetString("TableSchema");
 					TableName = info.GetString("TableName");
@@ -319,7 +319,7 @@ namespace EasiReports {
 			public PrimaryKeyInfo(SerializationInfo info, StreamingContext context)
 			{
 				try {
-					int iVersion = info.GetInt32("PrimaryKeyInfoVersion");
+					info.GetInt32("PrimaryKeyInfoVersion");
 					TableCatalog = info.GetString("TableCatalog");
 					TableSchema = info.GetString("TableSchema");
 					TableName = info.GetString("TableName");
@@ -388,7 +388,7 @@ namespace EasiReports {
 			public ForeignKeyInfo(SerializationInfo info, StreamingContext context)
 			{
 				try {
-					int iVersion = info.GetInt32("ForeignKeyInfoVersion");
+					info.GetInt32("ForeignKeyInfoVersion");
 					PKTableCatalog = info.GetString("PKTableCatalog");
 					PKTableSchema = info.GetString("PKTableSchema");
 					PKTableName = info.GetString("PKTableName");
@@ -449,16 +449,16 @@ namespace EasiReports {
 			if (!im.Interrogate()) return false;
 
 			// Add the tables
-			for (int i=0; i<im.TableCount; i++) this.AddTable(new TableInfo((ITableInfo)im.Table(i)));
+			for (int i=0; i<im.TableCount; i++) this.AddTable(new TableInfo(im.Table(i)));
 
 			// Add the columns
-			for (int i=0; i<im.ColumnCount; i++) this.AddColumn(new ColumnInfo((IColumnInfo)im.Column(i)));
+			for (int i=0; i<im.ColumnCount; i++) this.AddColumn(new ColumnInfo(im.Column(i)));
 
 			// Add the primary keys
-			for (int i=0; i<im.PrimaryKeyCount; i++) this.AddPrimaryKey(new PrimaryKeyInfo((IPrimaryKeyInfo)im.PrimaryKey(i)));
+			for (int i=0; i<im.PrimaryKeyCount; i++) this.AddPrimaryKey(new PrimaryKeyInfo(im.PrimaryKey(i)));
 
 			// Add the foreign keys
-			for (int i=0; i<im.ForeignKeyCount; i++) this.AddForeignKey(new ForeignKeyInfo((IForeignKeyInfo)im.ForeignKey(i)));
+			for (int i=0; i<im.ForeignKeyCount; i++) this.AddForeignKey(new ForeignKeyInfo(im.ForeignKey(i)));
 
 			return true;
 			}
@@ -569,9 +569,7 @@ namespace EasiReports {
 		if (item == null) return null;
 
 		// Foreign table names are matched without regard to case.
-		System.Collections.ArrayList keys = (System.Collections.ArrayList) item.ForeignKeys[Foreign.ToUpper()];
-		if (keys == null) return null;
-		return keys;
+		return (System.Collections.ArrayList) item.ForeignKeys[Foreign.ToUpper()];
 		}
 
 	/// <summary>

@@ -322,7 +322,7 @@ namespace EasiReports
 			// bMaxPageSet turns true.
 			if ( m_bFirst && m_printDocument.bMaxPageSet )
 			{
-				udPage.Maximum = (decimal)m_printDocument.iMaxPage;
+				udPage.Maximum = m_printDocument.iMaxPage;
 				lblMaxPage.Text = m_printDocument.iMaxPage.ToString();
 				m_bFirst = false;
 			}

@@ -35,7 +35,6 @@ namespace EasiReports
 
 		private int m_y;
 		private int m_yMax;
-		private int m_dy;
 		private bool m_bBeforeFirstRecord;
 		private bool m_bFirstRecord;
 		private bool m_bLastRecord;
@@ -61,7 +60,7 @@ namespace EasiReports
 		{
 			m_report = r;
 
-			this.DefaultPageSettings = ( CPageSettings )m_report.pageSettings;
+			this.DefaultPageSettings = m_report.pageSettings;
 
 			this.PrinterSettings = m_report.printerSettings;
 
@@ -90,8 +89,6 @@ namespace EasiReports
 			InitHashtables();
 
 			m_iPage = 0;
-			m_dy = 0;
-			m_dy++;
 			m_bBeforeFirstRecord = true;
 			m_bFirstRecord = true;
 			m_bLastRecord = false;
@@ -656,41 +653,41 @@ namespace EasiReports
 			{
 				if( o is bool ) { s = o.ToString(); }
 
-				if( o is byte ) { s = ( ( IFormattable )( ( byte )o ) ).ToString( d.sFormat, null ); }
+				if( o is byte ) { s = ( ( byte )o ).ToString( d.sFormat, null ); }
 
 				if( o is char ) { s = o.ToString(); }
 
-				if( o is DateTime ) { s = ( ( IFormattable )( ( DateTime )o ) ).ToString( d.sFormat, null ); }
+				if( o is DateTime ) { s = ( ( DateTime )o ).ToString( d.sFormat, null ); }
 
 				if( o is DBNull ) { s = o.ToString(); }
 
-				if( o is decimal ) { s = ( ( IFormattable )( ( decimal )o ) ).ToString( d.sFormat, null ); }
+				if( o is decimal ) { s = ( ( decimal )o ).ToString( d.sFormat, null ); }
 
-				if( o is double ) { s = ( ( IFormattable )( ( double )o ) ).ToString( d.sFormat, null ); }
+				if( o is double ) { s = ( ( double )o ).ToString( d.sFormat, null ); }
 
-				if( o is Guid ) { s = ( ( IFormattable )( ( Guid )o ) ).ToString( d.sFormat, null ); }
+				if( o is Guid ) { s = ( ( Guid )o ).ToString( d.sFormat, null ); }
 
-				if( o is short ) { s = ( ( IFormattable )( ( short )o ) ).ToString( d.sFormat, null ); }
+				if( o is short ) { s = ( ( short )o ).ToString( d.sFormat, null ); }
 
-				if( o is int ) { s = ( ( IFormattable )( ( int )o ) ).ToString( d.sFormat, null ); }
+				if( o is int ) { s = ( ( int )o ).ToString( d.sFormat, null ); }
 
-				if( o is long ) { s = ( ( IFormattable )( ( long )o ) ).ToString( d.sFormat, null ); }
+				if( o is long ) { s = ( ( long )o ).ToString( d.sFormat, null ); }
 
 				if( o is IntPtr ) { s = o.ToString(); }
 
-				if( o is sbyte ) { s = ( ( IFormattable )( ( sbyte )o ) ).ToString( d.sFormat, null ); }
+				if( o is sbyte ) { s = ( ( sbyte )o ).ToString( d.sFormat, null ); }
 
-				if( o is float ) { s = ( ( IFormattable )( ( float )o ) ).ToString( d.sFormat, null ); }
+				if( o is float ) { s = ( ( float )o ).ToString( d.sFormat, null ); }
 
 				if( o is string ) { s = ( string )o; }
 
 				if( o is TimeSpan ) { s = o.ToString(); }
 
-				if( o is ushort ) { s = ( ( IFormattable )( ( ushort )o ) ).ToString( d.sFormat, null ); }
+				if( o is ushort ) { s = ( ( ushort )o ).ToString( d.sFormat, null ); }
 
-				if( o is uint ) { s = ( ( IFormattable )( ( uint )o ) ).ToString( d.sFormat, null ); }
+				if( o is uint ) { s = ( ( uint )o ).ToString( d.sFormat, null ); }
 
-				if( o is ulong ) { s = ( ( IFormattable )( ( ulong )o ) ).ToString( d.sFormat, null ); }
+				if( o is ulong ) { s = ( ( ulong )o ).ToString( d.sFormat, null ); }
 
 				if( o is UIntPtr ) { s = o.ToString(); }
 

@@ -503,11 +503,7 @@ namespace EasiReports
 
 			// This returns null for node types that are not CRealTreeNode. The insert methods then
 			// dereference the result without checking it.
-			CRealTreeNode r = n as CRealTreeNode;
-			if( r == null )
-				return null;
-
-			return r;
+			return n as CRealTreeNode;
 		}
 
 		/// <summary>

@@ -243,7 +243,7 @@ namespace EasiReports
 		public bool SaveToFile(string filename) {
 		
 			try {
-				using (Stream saveFile = (Stream) File.Open(filename, FileMode.Create)) {
+				using (Stream saveFile = File.Open(filename, FileMode.Create)) {
 					BinaryFormatter formatter = new BinaryFormatter();
 					formatter.Serialize(saveFile, this);
 				}
@@ -261,7 +261,7 @@ namespace EasiReports
 			try {
         
 				CReport o;
-				using (Stream loadFile = (Stream) File.Open(filename, FileMode.Open)) {
+				using (Stream loadFile = File.Open(filename, FileMode.Open)) {
 					BinaryFormatter formatter = new BinaryFormatter();
 					formatter.Binder = new CReportBinder();
 					o = formatter.Deserialize(loadFile) as CReport;
@@ -329,7 +329,7 @@ namespace EasiReports
 		}
 
 		private void SwapSectionPairs(int i, int j) {
-			CSectionPair tmp = m_alSectionPairs[i] as CSectionPair;
+			object tmp = m_alSectionPairs[i];
 			m_alSectionPairs[i] = m_alSectionPairs[j];
 			m_alSectionPairs[j] = tmp;
 		}
@@ -357,7 +357,7 @@ namespace EasiReports
 		}
 
 		private void SwapOrders(int i, int j) {
-			CSql.COrderItem tmp = m_alOrder[i] as CSql.COrderItem;
+			object tmp = m_alOrder[i];
 			m_alOrder[i] = m_alOrder[j];
 			m_alOrder[j] = tmp;
 		}

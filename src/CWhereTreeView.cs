@@ -131,8 +131,6 @@ namespace EasiReports {
 			if( selectedWhereTreeNode == null )
 				return null;
 
-			object o = selectedWhereTreeNode.data;
-
 			if( selectedWhereTreeNode.data is CWhereAndOr ) {
 				CWhereTreeNode newWhereAndOrNode = null;
 				CWhereTreeNode newWhereItemNode = null;
