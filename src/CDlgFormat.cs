@@ -1,4 +1,5 @@
 using System;
+using System.Data.OleDb;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -37,25 +38,23 @@ namespace EasiReports
 		public CDlgFormat(ushort dataType)
 		{
 			InitializeComponent();
-			switch (dataType)
+			switch ((OleDbType)dataType)
 			{
-				// DBTYPE_I2, I4, I1, UI1, UI2, UI4, I8 and UI8
-				case 2: case 3: case 16: case 17: case 18: case 19: case 20: case 21:
+				case OleDbType.SmallInt: case OleDbType.Integer: case OleDbType.TinyInt: case OleDbType.UnsignedTinyInt:
+				case OleDbType.UnsignedSmallInt: case OleDbType.UnsignedInt: case OleDbType.BigInt: case OleDbType.UnsignedBigInt:
 					m_sample = 1234;
 					lbFormats.Items.AddRange(new object[] { "D", "D6", "N0", "X" });
 					break;
-				// DBTYPE_R4, R8, CY, DECIMAL, NUMERIC and VARNUMERIC
-				case 4: case 5: case 6: case 14: case 131: case 139:
+				case OleDbType.Single: case OleDbType.Double: case OleDbType.Currency: case OleDbType.Decimal:
+				case OleDbType.Numeric: case OleDbType.VarNumeric:
 					m_sample = 1234.5678m;
 					lbFormats.Items.AddRange(new object[] { "N2", "F2", "C", "0.00", "#,##0.00", "E3" });
 					break;
-				// DBTYPE_DATE, FILETIME, DBDATE, DBTIME and DBTIMESTAMP
-				case 7: case 64: case 133: case 134: case 135:
+				case OleDbType.Date: case OleDbType.Filetime: case OleDbType.DBDate: case OleDbType.DBTime: case OleDbType.DBTimeStamp:
 					m_sample = new DateTime(2004, 12, 31, 13, 45, 0);
 					lbFormats.Items.AddRange(new object[] { "d", "D", "t", "g", "dd/MM/yyyy", "yyyy-MM-dd", "HH:mm" });
 					break;
-				// DBTYPE_GUID
-				case 72:
+				case OleDbType.Guid:
 					m_sample = new Guid("0f8fad5b-d9cb-469f-a165-70867728950e");
 					lbFormats.Items.AddRange(new object[] { "D", "N", "B" });
 					break;

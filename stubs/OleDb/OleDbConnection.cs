@@ -120,21 +120,20 @@ namespace System.Data.OleDb
 
 		/// <summary>
 		/// The OLE DB type number for a declared column type, after SQLite's own affinity rules
-		/// with Access's names added: DBTYPE_I4 3, R8 5, CY 6, DATE 7, BOOL 11, GUID 72, BYTES 128,
-		/// WSTR 130 and NUMERIC 131.
+		/// with Access's names added.
 		/// </summary>
 		internal static int DataType(string sDeclared)
 		{
 			string s = (sDeclared == null) ? "" : sDeclared.ToUpperInvariant();
-			if (s.Contains("DATE") || s.Contains("TIME")) return 7;
-			if (s.Contains("BOOL") || s == "BIT" || s == "YESNO") return 11;
-			if (s.Contains("MONEY") || s.Contains("CURRENCY")) return 6;
-			if (s.Contains("GUID") || s.Contains("UNIQUEIDENTIFIER")) return 72;
-			if (s.Contains("INT") || s == "COUNTER" || s == "AUTOINCREMENT") return 3;
-			if (s.Contains("CHAR") || s.Contains("CLOB") || s.Contains("TEXT") || s == "MEMO") return 130;
-			if (s == "" || s.Contains("BLOB") || s.Contains("BINARY")) return 128;
-			if (s.Contains("REAL") || s.Contains("FLOA") || s.Contains("DOUB")) return 5;
-			return 131;
+			if (s.Contains("DATE") || s.Contains("TIME")) return (int)OleDbType.Date;
+			if (s.Contains("BOOL") || s == "BIT" || s == "YESNO") return (int)OleDbType.Boolean;
+			if (s.Contains("MONEY") || s.Contains("CURRENCY")) return (int)OleDbType.Currency;
+			if (s.Contains("GUID") || s.Contains("UNIQUEIDENTIFIER")) return (int)OleDbType.Guid;
+			if (s.Contains("INT") || s == "COUNTER" || s == "AUTOINCREMENT") return (int)OleDbType.Integer;
+			if (s.Contains("CHAR") || s.Contains("CLOB") || s.Contains("TEXT") || s == "MEMO") return (int)OleDbType.WChar;
+			if (s == "" || s.Contains("BLOB") || s.Contains("BINARY")) return (int)OleDbType.Binary;
+			if (s.Contains("REAL") || s.Contains("FLOA") || s.Contains("DOUB")) return (int)OleDbType.Double;
+			return (int)OleDbType.Numeric;
 		}
 	}
 }

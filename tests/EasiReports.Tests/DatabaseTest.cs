@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Data.OleDb;
 using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
@@ -19,13 +20,13 @@ public class DatabaseTest : TestHelper
 		Assert.Equal(new[] { "BIGORDERS", "CUSTOMERS", "ORDERS" }, metadata.GetTables().Keys.Cast<string>().OrderBy(s => s));
 		Assert.Equal("VIEW", metadata.GetTable("BigOrders").Type);
 		CMetadata.ColumnInfo amount = metadata.GetColumn("Orders", "Amount");
-		Assert.Equal(6, amount.DataType);
+		Assert.Equal((ushort)OleDbType.Currency, amount.DataType);
 		Assert.Equal(3UL, amount.OrdinalPosition);
 		Assert.True(amount.IsNullable);
 		Assert.False(metadata.GetColumn("Customers", "Name").IsNullable);
-		Assert.Equal(7, metadata.GetColumn("Orders", "Placed").DataType);
+		Assert.Equal((ushort)OleDbType.Date, metadata.GetColumn("Orders", "Placed").DataType);
 		Assert.True(metadata.GetColumn("Orders", "Placed").ColumnHasDefault);
-		Assert.Equal(130, metadata.GetColumn("Customers", "Name").DataType);
+		Assert.Equal((ushort)OleDbType.WChar, metadata.GetColumn("Customers", "Name").DataType);
 		Assert.Equal("ID", ((CMetadata.PrimaryKeyInfo)metadata.GetPrimaryKeys("Customers")[0]).ColumnName);
 		CMetadata.ForeignKeyInfo key = (CMetadata.ForeignKeyInfo)metadata.GetForeignKeys("Customers", "Orders")[0];
 		Assert.Equal("ID", key.PKColumnName);

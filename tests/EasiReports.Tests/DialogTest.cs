@@ -1,3 +1,4 @@
+using System.Data.OleDb;
 using System.Drawing;
 using System.Windows.Forms;
 using EasiReports;
@@ -52,13 +53,12 @@ public class DialogTest : TestHelper
 	[Fact]
 	public void FormatDialogOffersFormatsOfTheTypeAndWritesOnOkOnly()
 	{
-		// DBTYPE_DATE
-		CDlgFormat dialog = new CDlgFormat(7);
+		CDlgFormat dialog = new CDlgFormat((ushort)OleDbType.Date);
 		dialog.sFormat = "d";
 		Run(dialog, "btnCancel", () => ((ListBox)Field(dialog, "lbFormats")).SelectedItem = "yyyy-MM-dd");
 		Assert.Equal("d", dialog.sFormat);
 
-		dialog = new CDlgFormat(7);
+		dialog = new CDlgFormat((ushort)OleDbType.Date);
 		Run(dialog, "btnOK", () => ((ListBox)Field(dialog, "lbFormats")).SelectedItem = "yyyy-MM-dd");
 		Assert.Equal("yyyy-MM-dd", dialog.sFormat);
 		Assert.Equal("2004-12-31", ((Label)Field(dialog, "lblExample")).Text);
