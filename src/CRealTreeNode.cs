@@ -498,11 +498,8 @@ namespace EasiReports
 		/// <returns></returns>
 		protected CRealTreeNode GetRealTreeNode( CTreeNode n )
 		{
-			if(n == null)
-				return null;
-
-			// This returns null for node types that are not CRealTreeNode. The insert methods then
-			// dereference the result without checking it.
+			// This returns null for a null node and for node types that are not CRealTreeNode. The
+			// insert methods then dereference the result without checking it.
 			return n as CRealTreeNode;
 		}
 
